@@ -21,8 +21,9 @@ public static class Scenes
 
     public static void Level()
     {
-        Box("Ground", new Vector3(100, -5, 0), new Vector2(700, 10), false).tag = "Ground";
-        GameObject.Find("Ground").layer = GroundLayer;
+        var ground = Box("Ground", new Vector3(100, -5, 0), new Vector2(700, 10), false);
+        ground.tag = "Ground";
+        ground.layer = GroundLayer;
 
         var human = Human(new Vector3(0, 1, 0));
         var prefabs = new[] { Human(default).AsPrefab(), Form<BoxCollider2D>("Snail Player").AsPrefab(),
