@@ -36,7 +36,7 @@ public class JobTests
     }
 
     /// <summary>A snail made from the human, resting on the ground, then the ball it turns into.</summary>
-    static void Ball(string line = "1 Ball")
+    static void SnailThen(string line = "1 Ball")
     {
         Load("Level", 1);
         Program.Play("2 HorizontalDpad=-1");
@@ -123,7 +123,7 @@ public class JobTests
     [Fact]
     public void SnailCrawlsAndTurnsIntoTheBall()
     {
-        Ball("10 Horizontal=-1");
+        SnailThen("10 Horizontal=-1");
         Assert.Equal(-8, Body.linearVelocity.x);
         Assert.Equal(-1, Player.transform.localScale.y);
         Assert.True(PlayerAnimator.GetBool("isMoving"));
@@ -134,7 +134,7 @@ public class JobTests
         Assert.Equal(270, Player.transform.eulerAngles.z);
         Assert.Equal(-8, Body.linearVelocity.x);
 
-        Ball("1");
+        SnailThen("1");
         Player.GetComponent<SnailMovement2D>().ballPrefab = null;
         Program.Play("1 Ball");
         Assert.Equal("Snail Player", Player.name);
@@ -143,7 +143,7 @@ public class JobTests
     [Fact]
     public void BallDashesJumpsStaysInNoTransformZonesAndTurnsBackIntoTheSnail()
     {
-        Ball();
+        SnailThen();
         Program.Play("1 Ball Horizontal=1");
         Assert.Equal(5, Body.linearVelocity.x, 3);
         Assert.Equal(-5 / 0.5f * Mathf.Rad2Deg, Body.angularVelocity, 2);
@@ -300,7 +300,7 @@ public class JobTests
     [Fact]
     public void BallReversesHarderCapsItsSpeedAndTurnsInTheAirOnce()
     {
-        Ball();
+        SnailThen();
         Program.Play("10 Ball");
         Body.linearVelocity = new Vector2(4, 0);
         Program.Play("1 Ball Horizontal=-1");
