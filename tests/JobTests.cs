@@ -35,7 +35,7 @@ public class JobTests
         return heard.ToString().Trim();
     }
 
-    /// <summary>A snail made from the human, resting on the ground, then the ball it turns into.</summary>
+    /// <summary>A snail made from the human, resting on the ground, then the line played (by default, Ball).</summary>
     static void SnailThen(string line = "1 Ball")
     {
         Load("Level", 1);
