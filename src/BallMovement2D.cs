@@ -170,6 +170,13 @@ public class BallMovement2D : MonoBehaviour
             }
         }
     }
+    void OnCollisionExit2D(Collision2D collision)
+    {
+        if (collision.collider.CompareTag("Ground"))
+        {
+            isGrounded = false;
+        }
+    }
     void OnTriggerEnter2D(Collider2D other)
     {
         if (other.CompareTag("no_transform"))
@@ -199,6 +206,8 @@ public class BallMovement2D : MonoBehaviour
         if (capsuleRb != null){
             capsuleRb.linearVelocity = rb.linearVelocity;
         }
+        // Disabled, so neither Update nor FixedUpdate spawns a second capsule before the destroy.
+        enabled = false;
         Destroy(gameObject);
     }
 }

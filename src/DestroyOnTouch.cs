@@ -32,7 +32,7 @@ public class DestroyOnTouch : MonoBehaviour
                     Destroy(transform.GetChild(i).gameObject);
                 }
 
-                Collider collider = GetComponent<Collider>();
+                Collider2D collider = GetComponent<Collider2D>();
                 if (collider != null)
                 {
                     Destroy(collider);

@@ -4,7 +4,7 @@ public class Timer : MonoBehaviour
 {
     public float time;
     /// <summary>
-    /// Static; maskchanger sets it near the goal, and nothing here clears it again.
+    /// Static; maskchanger sets it near the goal, and Start clears it for each run.
     /// </summary>
     public static bool timeFreezed;
     private TextMesh textMesh;
@@ -12,6 +12,7 @@ public class Timer : MonoBehaviour
     void Start()
     {
         time = 0f;
+        timeFreezed = false;
         textMesh = GetComponent<TextMesh>();
     }
 

@@ -18,7 +18,6 @@ public class JobTests
         Scenes.Register();
         maskchanger.number_of_masks = masks;
         BallMovement2D.canTransform = true;
-        Timer.timeFreezed = false;
         SceneManager.LoadScene(scene);
         Program.Play("1");
     }
@@ -104,6 +103,9 @@ public class JobTests
         var stopped = text.text;
         Program.Play("20");
         Assert.Equal(stopped, text.text);
+        SceneManager.LoadScene("Level");
+        Program.Play("2");
+        Assert.Equal("00:00:020", GameObject.Find("Timer").GetComponent<TextMesh>().text);
     }
 
     [Fact]
@@ -163,6 +165,19 @@ public class JobTests
         Assert.Equal("Snail Player(Clone)", Player.name);
         Assert.Equal(270, Player.transform.eulerAngles.z);
         Assert.Equal(3, Body.linearVelocity.x, 3);
+
+        SnailThen("10 Ball");
+        Place(450, 0.5f);
+        Program.Play("20 Ball Horizontal=1");
+        Program.Play("1 Ball Jump");
+        Assert.True(Body.linearVelocity.y < 0);
+
+        SnailThen("10 Ball");
+        Program.Play("1 Ball Jump");
+        Program.Play("1");
+        GameObject.Destroy(Player);
+        Program.Play("1");
+        Assert.Null(Player);
     }
 
     [Fact]
@@ -217,6 +232,11 @@ public class JobTests
         Assert.InRange(mask.position.y, -9.5f, -8.5f);
         Assert.InRange(bobbing.position.y, 0.5f, 1.5f);
         Assert.NotEqual(before, bobbing.position.y);
+        GameObject.Destroy(GameObject.Find("Ground"));
+        Program.Play("1");
+        Place(5, -9);
+        Program.Play("1");
+        Assert.Equal(1, maskchanger.number_of_masks);
     }
 
     [Fact]

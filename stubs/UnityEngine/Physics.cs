@@ -23,8 +23,6 @@ namespace UnityEngine
             linearVelocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
     }
 
-    public class Collider : Component { }
-
     public class Collider2D : Component
     {
         public bool isTrigger;
@@ -168,6 +166,8 @@ namespace UnityEngine
                     body.gameObject.Send("OnTriggerExit2D", other);
                     other.gameObject.Send("OnTriggerExit2D", own);
                 }
+                foreach (var other in body.touching.Except(touching))
+                    body.gameObject.Send("OnCollisionExit2D", new Collision2D { collider = other, contacts = new ContactPoint2D[0] });
                 body.touching = touching;
                 body.triggers = triggers;
             }

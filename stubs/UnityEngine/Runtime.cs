@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    /// <summary>The host's frame: Start, one fixed step, Update, LateUpdate, then the pending Destroys and scene load.</summary>
+    /// <summary>The host's frame: Start, one fixed step, Update, LateUpdate (each on enabled behaviours only), then the pending Destroys and scene load.</summary>
     public static class Engine
     {
         public static void RunFrame()
@@ -42,7 +42,7 @@ namespace UnityEngine
         }
 
         static List<MonoBehaviour> Behaviours() =>
-            GameObject.scene.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            GameObject.scene.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
 
         static void Remove(GameObject gameObject)
         {
