@@ -24,10 +24,10 @@ public class PlayerLook : MonoBehaviour
     {
         rb = GetComponent<Rigidbody2D>();
         CheckOnWater();
-        int waterLayer = LayerMask.NameToLayer("Water");
+        int waterLayerIndex = LayerMask.NameToLayer("Water");
         // Checks the pivot against the "Water" layer at spawn, so a fish created in water starts
         // weightless instead of falling for a step.
-        if (Physics2D.OverlapPoint(transform.position, 1 << waterLayer) != null)
+        if (Physics2D.OverlapPoint(transform.position, 1 << waterLayerIndex) != null)
         {
             // The object is within a collider on the "Water" layer
             Onwater = true;
