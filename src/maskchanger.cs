@@ -33,10 +33,10 @@ public class maskchanger : MonoBehaviour
            GameObject secretexit = GameObject.Find("Secret exit");
             if (secretexit != null)
             {
-                Rigidbody2D rb = secretexit.GetComponent<Rigidbody2D>();
-                if (rb != null)
+                Rigidbody2D secretExitRb = secretexit.GetComponent<Rigidbody2D>();
+                if (secretExitRb != null)
                 {
-                    rb.gravityScale = 1;
+                    secretExitRb.gravityScale = 1;
                 }
             }
         }
