@@ -10,11 +10,9 @@ public class DestroyOnTouch : MonoBehaviour
     }
     void Update()
     {
-        float time = Time.time;
-
         Vector3 pos = transform.position;
         // Bobs ±0.5 units around startY, repeating about every 4.2 s (2π / 1.5).
-        pos.y = startY + Mathf.Sin(time*1.5f)/2;
+        pos.y = startY + Mathf.Sin(Time.time*1.5f)/2;
         transform.position = pos;
     }
 
