@@ -26,7 +26,7 @@ public class CameraFollowPosition : MonoBehaviour
             float newX = transform.position.x;
 
             // Outside minX..maxX the camera keeps its last x but still follows y.
-            if (targetPos.x >= (minX) && targetPos.x <= (maxX))
+            if (targetPos.x >= minX && targetPos.x <= maxX)
             {
                 newX = targetPos.x;
             }
